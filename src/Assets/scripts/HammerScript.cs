@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class HammerScript : MonoBehaviour {
+
+	public GameObject cam;
+	bool iscamshake;
+
+
+
+
+
+
+	void Update()
+	{
+		if(iscamshake)
+		{
+			cam.GetComponent<CameraShake>().enabled=true;
+			Invoke("ShakeDisable",2f);
+		}
+	}
+
+	void OnTriggerEnter(Collider other)
+	{
+		if (other.gameObject.tag.Equals ("Player")) {
+
+			iscamshake=true;
+			FindObjectOfType<GameplayScript> ().HideGameButtons ();		
+			FindObjectOfType<GameplayScript> ().GameFailForAdsCalling ();
+		}
+	}
+
+	void ShakeDisable()
+	{
+		cam.GetComponent<CameraShake>().enabled=false;
+	}
+}

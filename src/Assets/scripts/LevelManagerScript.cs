@@ -1,0 +1,22 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelManagerScript : MonoBehaviour {
+
+	private GameObject LevelParent;
+	public Text LevelText;
+
+
+	void Start () {
+		
+		LevelParent = GameObject.Find ("Levels");
+		
+		int level = PlayerPrefs.GetInt ("CurrentLevel", 1);
+		
+	}
+	
+	
+	void Update () {
+		
+	}
+}
