@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
+using ChartboostSDK;
 public class GameplayScript : MonoBehaviour {
 
 	public GameObject[] GameButtons;
@@ -286,6 +287,7 @@ public class GameplayScript : MonoBehaviour {
 		{
 			B.SetActive(true);
 		}
+		isGameStarted=true;
 	}
 	
 	
@@ -440,5 +442,10 @@ public class GameplayScript : MonoBehaviour {
 		PlayerPrefs.SetInt ("AdCallNo", adCallMethod);
 
 		pausedialouge.SetActive (true);		
+	}
+
+	public void ShowChartboostAd()
+	{
+		Chartboost.showInterstitial(CBLocation.Default);
 	}
 }

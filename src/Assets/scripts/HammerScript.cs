@@ -16,6 +16,7 @@ public class HammerScript : MonoBehaviour {
 		{
 			cam.GetComponent<CameraShake>().enabled=true;
 			Invoke("ShakeDisable",2f);
+			iscamshake=false;
 		}
 	}
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class playercontroller : MonoBehaviour {
+
+	public static int coinscore;
+}
