@@ -154,6 +154,23 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void FinishingJustBeforeZeroStopsTheClockAndEndsTheLevelOnce()
+	{
+		var steps = Load("play", ("CurrentLevel", 0));
+		var game = Find<GameplayScript>();
+		steps["start"](0);
+		Engine.Run(88);
+		steps["finish"](0);
+		steps["hammer"](0);
+		Engine.Run(5);
+		Assert.Equal("0 : 02", game.TimeText.text);
+		Assert.True(game.GameCompleteDialog.activeSelf);
+		Assert.False(game.GameFailDialog.activeSelf);
+		Assert.False(Playing("LevelFailsound"));
+		Assert.Equal(1, PlayerPrefs.GetInt("level1stars"));
+	}
+
+	[Fact]
 	public void PauseHoldsTheClockAndTakesTheAdsInTurn()
 	{
 		var steps = Load("play", ("CurrentLevel", 0));
@@ -196,6 +213,7 @@ public class GameTests {
 		var place = cam.transform.position;
 		steps["start"](0);
 		steps["hammer"](0);
+		steps["hammer"](0);
 		Assert.All(game.GameButtons, b => Assert.False(b.activeSelf));
 		Assert.True(GameObject.Find("LevelFailed").GetComponent<Text>().enabled);
 		Engine.Run(1);
@@ -207,6 +225,7 @@ public class GameTests {
 		Engine.Run(2);
 		Assert.True(game.GameFailDialog.activeSelf);
 		Assert.True(Playing("LevelFailsound"));
+		Assert.Equal(2, output.ToString().Split("AdMob").Length - 1);
 	}
 
 	[Fact]

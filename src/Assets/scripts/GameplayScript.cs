@@ -295,7 +295,7 @@ public class GameplayScript : MonoBehaviour {
 
 		PlayerPrefs.SetFloat ("Time", Time.fixedTime);
 
-		if(isGameStarted == true && currentTime>0 && !PauseMenuScript.isGamePaused)
+		if(isGameStarted == true && !isGameComplete && currentTime>0 && !PauseMenuScript.isGamePaused)
 		{
 			currentTime-=Time.deltaTime;
 			TimeText.text =(ToMinuteSeconds(currentTime));
@@ -314,6 +314,7 @@ public class GameplayScript : MonoBehaviour {
 	{
 
 		GameObject.Find( "LevelFailed" ).transform.GetComponent<Text> ().enabled = true;
+		isGameComplete = true;
 		Invoke ("AdsCalling", 2);
 		Invoke ("pleasewaitImage", 3f);
 		Invoke ("ShowGameOver", 4f);
@@ -322,6 +323,7 @@ public class GameplayScript : MonoBehaviour {
 	public void GameCompleteForAdsCalling()
 	{
 		GameObject.Find( "LevelEnd" ).transform.GetComponent<Text> ().enabled = true;
+		isGameComplete = true;
 		Invoke ("AdsCalling", 2);
 		Invoke ("pleasewaitImage", 3f);
 		Invoke ("ShowGameComplete", 4f);

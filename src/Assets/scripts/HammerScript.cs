@@ -22,7 +22,7 @@ public class HammerScript : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other)
 	{
-		if (other.gameObject.tag.Equals ("Player")) {
+		if (other.gameObject.tag.Equals ("Player") && !GameplayScript.isGameComplete) {
 
 			iscamshake=true;
 			FindObjectOfType<GameplayScript> ().HideGameButtons ();		
