@@ -39,8 +39,8 @@ public class GameplayScript : MonoBehaviour {
 
 	void Start () {
 
-		int hurray = PlayerPrefs.GetInt("CurrentLevel");
-		print("currentlevel="+hurray);
+		int currentLevel = PlayerPrefs.GetInt("CurrentLevel");
+		print("currentlevel="+currentLevel);
 		cash = 0;
 		Bike.SetActive (true);
 		isGameStarted=false;//Setting the game starting variable to false
@@ -55,7 +55,7 @@ public class GameplayScript : MonoBehaviour {
 			GPsound.SetActive (true);
 
 
-		if (hurray==0) {
+		if (currentLevel==0) {
 
 			bikeMaterials = Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials;
 			bikeMaterials[0] = mat[0];
@@ -67,14 +67,14 @@ public class GameplayScript : MonoBehaviour {
 
 			Instantiate((Resources.Load("Level1") as GameObject));
 			leveltext.text="Level 1";
-			print("currentLEVEL"+hurray);
-			Bike.transform.position=Levelballposition[hurray];
+			print("currentLEVEL"+currentLevel);
+			Bike.transform.position=Levelballposition[currentLevel];
 			LevelTime = 90;
 
 		}
 
 
-		if (hurray==1) {
+		if (currentLevel==1) {
 
 			bikeMaterials = Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials;
 			bikeMaterials[0] = mat[0];
@@ -87,14 +87,14 @@ public class GameplayScript : MonoBehaviour {
 			Instantiate((Resources.Load("Level2") as GameObject));
 			leveltext.text="Level 2";
 			cratecount=0;
-			print("currentLEVEL"+hurray);
-			Bike.transform.position=Levelballposition[hurray];
+			print("currentLEVEL"+currentLevel);
+			Bike.transform.position=Levelballposition[currentLevel];
 			LevelTime = 150;
 			
 
 		}
 		
-		if (hurray==2) {
+		if (currentLevel==2) {
 			
 			bikeMaterials = Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials;
 			bikeMaterials[0] = mat[2];
@@ -107,14 +107,14 @@ public class GameplayScript : MonoBehaviour {
 			Instantiate((Resources.Load("Level3") as GameObject));
 			leveltext.text="Level 3";
 			countteleport=0;
-			print("currentLEVEL"+hurray);
-			Bike.transform.position=Levelballposition[hurray];
+			print("currentLEVEL"+currentLevel);
+			Bike.transform.position=Levelballposition[currentLevel];
 			LevelTime = 180;
 			
 			
 		}
 		
-		if (hurray==3) {
+		if (currentLevel==3) {
 			
 			bikeMaterials = Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials;
 			bikeMaterials[0] = mat[2];
@@ -127,14 +127,14 @@ public class GameplayScript : MonoBehaviour {
 			Instantiate((Resources.Load("Level4") as GameObject));
 			cratecount=1;
 			leveltext.text="Level 4";
-			print("currentLEVEL"+hurray);
-			Bike.transform.position=Levelballposition[hurray];
+			print("currentLEVEL"+currentLevel);
+			Bike.transform.position=Levelballposition[currentLevel];
 			LevelTime = 180;
 			
 			
 		}
 		
-		if (hurray==4) {
+		if (currentLevel==4) {
 			
 			bikeMaterials = Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials;
 			bikeMaterials[0] = mat[2];
@@ -147,14 +147,14 @@ public class GameplayScript : MonoBehaviour {
 			Instantiate((Resources.Load("Level5") as GameObject));
 			cratecount=2;
 			leveltext.text="Level 5";
-			print("currentLEVEL"+hurray);
-			Bike.transform.position=Levelballposition[hurray];
+			print("currentLEVEL"+currentLevel);
+			Bike.transform.position=Levelballposition[currentLevel];
 			LevelTime = 240;
 			
 			
 		}
 
-		if (hurray==5) {
+		if (currentLevel==5) {
 			
 			bikeMaterials = Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials;
 			bikeMaterials[0] = mat[0];
@@ -167,14 +167,14 @@ public class GameplayScript : MonoBehaviour {
 			Instantiate((Resources.Load("Level6") as GameObject));
 			leveltext.text="Level 6";
 			cratecount=3;
-			print("currentLEVEL"+hurray);
-			Bike.transform.position=Levelballposition[hurray];
+			print("currentLEVEL"+currentLevel);
+			Bike.transform.position=Levelballposition[currentLevel];
 			LevelTime = 300;
 			
 			
 		}
 
-		if (hurray==6) {
+		if (currentLevel==6) {
 			
 			bikeMaterials = Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials;
 			bikeMaterials[0] = mat[4];
@@ -190,14 +190,14 @@ public class GameplayScript : MonoBehaviour {
 			Instantiate((Resources.Load("Level7") as GameObject));
 			leveltext.text="Level 7";
 			cratecount=4;
-			print("currentLEVEL"+hurray);
-			Bike.transform.position=Levelballposition[hurray];
+			print("currentLEVEL"+currentLevel);
+			Bike.transform.position=Levelballposition[currentLevel];
 			LevelTime = 360;
 			
 			
 		}
 
-		if (hurray==7) {
+		if (currentLevel==7) {
 			
 			bikeMaterials = Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials;
 			bikeMaterials[0] = mat[4];
@@ -214,14 +214,14 @@ public class GameplayScript : MonoBehaviour {
 			Instantiate((Resources.Load("Level8") as GameObject));
 			leveltext.text="Level 8";
 			countteleport=1;
-			print("currentLEVEL"+hurray);
-			Bike.transform.position=Levelballposition[hurray];
+			print("currentLEVEL"+currentLevel);
+			Bike.transform.position=Levelballposition[currentLevel];
 			LevelTime = 420;
 			
 			
 		}
 
-		if (hurray==8) {
+		if (currentLevel==8) {
 			
 			bikeMaterials = Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials;
 			bikeMaterials[0] = mat[4];
@@ -238,14 +238,14 @@ public class GameplayScript : MonoBehaviour {
 			Instantiate((Resources.Load("Level9") as GameObject));
 			leveltext.text="Level 9";
 			countteleport=2;
-			print("currentLEVEL"+hurray);
-			Bike.transform.position=Levelballposition[hurray];
+			print("currentLEVEL"+currentLevel);
+			Bike.transform.position=Levelballposition[currentLevel];
 			LevelTime = 480;
 			
 			
 		}
 
-		if (hurray==9) {
+		if (currentLevel==9) {
 			
 			bikeMaterials = Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials;
 			bikeMaterials[0] = mat[4];
@@ -262,8 +262,8 @@ public class GameplayScript : MonoBehaviour {
 			Instantiate((Resources.Load("Level10") as GameObject));
 			leveltext.text="Level 10";
 			countteleport=3;
-			print("currentLEVEL"+hurray);
-			Bike.transform.position=Levelballposition[hurray];
+			print("currentLEVEL"+currentLevel);
+			Bike.transform.position=Levelballposition[currentLevel];
 			LevelTime = 540;
 			
 			
