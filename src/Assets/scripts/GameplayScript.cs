@@ -384,8 +384,7 @@ public class GameplayScript : MonoBehaviour {
 		
 		cash+=playercontroller.coinscore;
 		RewardText.text = playercontroller.coinscore.ToString();
-		float time = currentTime;
-		StarClass.SetStars(currentLevel, time, star1, star2, star3);
+		StarClass.SetStars(currentLevel, currentTime, star1, star2, star3);
 		print("here Web are total levels" + totalLevels);
 		print("here Web are current level" + currentLevel);
 		if(currentLevel == totalLevels)

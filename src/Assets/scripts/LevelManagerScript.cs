@@ -10,9 +10,6 @@ public class LevelManagerScript : MonoBehaviour {
 	void Start () {
 		
 		LevelParent = GameObject.Find ("Levels");
-		
-		int level = PlayerPrefs.GetInt ("CurrentLevel", 1);
-		
 	}
 	
 	

@@ -37,11 +37,9 @@ public class LevelSelectionScript : MonoBehaviour
 
 		print ("selected level = " + selectedLevel);
 
-		GameObject parent = Locks;
-
 		for (int i = 0; i < 10; i++) {
 
-			locks[i] = parent.transform.GetChild(i).gameObject;
+			locks[i] = Locks.transform.GetChild(i).gameObject;
 		}
 
 		for (int i = 0; i < 10; i++) {
@@ -61,8 +59,6 @@ public class LevelSelectionScript : MonoBehaviour
 			
 			LevelParent.transform.GetChild(j).transform.GetChild(2).GetComponent<Button>().enabled=false;
 		}
-
-		int starsearn=PlayerPrefs.GetInt("level"+level+"stars");
 
 		for (int i=0; i<totalLevels && i<10; i++)
 		{
