@@ -65,7 +65,7 @@ public class GameplayScript : MonoBehaviour {
 			Bike.transform.GetChild(3).GetComponent<TrailRenderer>().sharedMaterials = trailMaterials;
 			Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials = bikeMaterials;
 
-			Instantiate((Resources.Load("Level1") as GameObject));
+			Instantiate(Resources.Load("Level1") as GameObject);
 			leveltext.text="Level 1";
 			print("currentLEVEL"+currentLevel);
 			Bike.transform.position=Levelballposition[currentLevel];
@@ -84,7 +84,7 @@ public class GameplayScript : MonoBehaviour {
 			Bike.transform.GetChild(3).GetComponent<TrailRenderer>().sharedMaterials = trailMaterials;
 			Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials = bikeMaterials;
 			
-			Instantiate((Resources.Load("Level2") as GameObject));
+			Instantiate(Resources.Load("Level2") as GameObject);
 			leveltext.text="Level 2";
 			cratecount=0;
 			print("currentLEVEL"+currentLevel);
@@ -104,7 +104,7 @@ public class GameplayScript : MonoBehaviour {
 			Bike.transform.GetChild(3).GetComponent<TrailRenderer>().sharedMaterials = trailMaterials;
 			Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials = bikeMaterials;
 			
-			Instantiate((Resources.Load("Level3") as GameObject));
+			Instantiate(Resources.Load("Level3") as GameObject);
 			leveltext.text="Level 3";
 			countteleport=0;
 			print("currentLEVEL"+currentLevel);
@@ -124,7 +124,7 @@ public class GameplayScript : MonoBehaviour {
 			Bike.transform.GetChild(3).GetComponent<TrailRenderer>().sharedMaterials = trailMaterials;
 			Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials = bikeMaterials;
 			
-			Instantiate((Resources.Load("Level4") as GameObject));
+			Instantiate(Resources.Load("Level4") as GameObject);
 			cratecount=1;
 			leveltext.text="Level 4";
 			print("currentLEVEL"+currentLevel);
@@ -144,7 +144,7 @@ public class GameplayScript : MonoBehaviour {
 			Bike.transform.GetChild(3).GetComponent<TrailRenderer>().sharedMaterials = trailMaterials;
 			Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials = bikeMaterials;
 			
-			Instantiate((Resources.Load("Level5") as GameObject));
+			Instantiate(Resources.Load("Level5") as GameObject);
 			cratecount=2;
 			leveltext.text="Level 5";
 			print("currentLEVEL"+currentLevel);
@@ -164,7 +164,7 @@ public class GameplayScript : MonoBehaviour {
 			Bike.transform.GetChild(3).GetComponent<TrailRenderer>().sharedMaterials = trailMaterials;
 			Bike.transform.GetChild(1).GetComponent<MeshRenderer>().sharedMaterials = bikeMaterials;
 			
-			Instantiate((Resources.Load("Level6") as GameObject));
+			Instantiate(Resources.Load("Level6") as GameObject);
 			leveltext.text="Level 6";
 			cratecount=3;
 			print("currentLEVEL"+currentLevel);
@@ -187,7 +187,7 @@ public class GameplayScript : MonoBehaviour {
 			star1=150;
 			star2=90;
 			star3=1;
-			Instantiate((Resources.Load("Level7") as GameObject));
+			Instantiate(Resources.Load("Level7") as GameObject);
 			leveltext.text="Level 7";
 			cratecount=4;
 			print("currentLEVEL"+currentLevel);
@@ -211,7 +211,7 @@ public class GameplayScript : MonoBehaviour {
 			star2=120;
 			star3=1;
 			
-			Instantiate((Resources.Load("Level8") as GameObject));
+			Instantiate(Resources.Load("Level8") as GameObject);
 			leveltext.text="Level 8";
 			countteleport=1;
 			print("currentLEVEL"+currentLevel);
@@ -235,7 +235,7 @@ public class GameplayScript : MonoBehaviour {
 			star2=120;
 			star3=1;
 			
-			Instantiate((Resources.Load("Level9") as GameObject));
+			Instantiate(Resources.Load("Level9") as GameObject);
 			leveltext.text="Level 9";
 			countteleport=2;
 			print("currentLEVEL"+currentLevel);
@@ -259,7 +259,7 @@ public class GameplayScript : MonoBehaviour {
 			star2=120;
 			star3=1;
 			
-			Instantiate((Resources.Load("Level10") as GameObject));
+			Instantiate(Resources.Load("Level10") as GameObject);
 			leveltext.text="Level 10";
 			countteleport=3;
 			print("currentLEVEL"+currentLevel);

@@ -102,7 +102,7 @@ public class LevelSelectionScript : MonoBehaviour
 	{
 		GameObject.Find ("buttonclick").GetComponent<AudioSource> ().Play ();
 		Application.LoadLevel ("MainMenu 1");
-		this. logo.SetActive (false);
+		logo.SetActive (false);
 		mainbtn.SetActive (true);
 
 	}
